@@ -424,6 +424,11 @@ namespace UnityEngine
             Flush();
         }
 
+        /// <summary>
+        /// The scene's root objects in order.
+        /// </summary>
+        public static IEnumerable<Transform> Roots() => roots.ToList();
+
         internal static IEnumerable<GameObject> ActiveObjects()
         {
             return roots.ToList().SelectMany(r => r.Walk()).Select(t => t.gameObject).Where(g => g.activeInHierarchy && !g.destroyed);
