@@ -77,7 +77,7 @@ public class InputHistoryScript : MonoBehaviour
     {
         int currentIndex = inputHisotry.FindIndex(h => h.time == target);
         float t = float.PositiveInfinity;
-        for (int i = currentIndex; i > 0; i--)
+        for (int i = currentIndex; i >= 0; i--)
         {
 
             if (!inputHisotry[i].lanes.Contains(lane))

@@ -1,4 +1,6 @@
+using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 public class NoteScript : MonoBehaviour
 {
@@ -77,6 +79,12 @@ public class NoteScript : MonoBehaviour
         Vector3 offset = new Vector3((gameObject.transform.position.x < 0 ? 1.6f : -1.6f), 0, 0);
 
         Vector3 screenPosition = RectTransformUtility.WorldToScreenPoint(mainCamera, position + offset);
+
+        GameObject tooltip = configScript.GetTooltip();
+        tooltip.SetActive(true);
+        tooltip.GetComponent<RectTransform>().anchoredPosition = screenPosition;
+        float chargeSeconds = inputHistoryScript.GetInputEndTime(time, key) - inputHistoryScript.GetInputStartTime(time, key);
+        tooltip.GetComponentInChildren<Text>().text = TimeSpan.FromSeconds(time).ToString(START_TIME_FORMAT) + "\n" + string.Format(CHARGE_TIME_FORMAT, chargeSeconds);
     }
 
     void OnMouseExit()

@@ -4,6 +4,9 @@ using UnityEngine;
 
 public class TransparentWindow : MonoBehaviour
 {
+    const uint SWP_NOSIZE = 0x0001;
+    const uint SWP_NOMOVE = 0x0002;
+
     [DllImport("User32.dll")]
     static extern IntPtr GetActiveWindow();
 
@@ -22,6 +25,8 @@ public class TransparentWindow : MonoBehaviour
         SetWindowLong(hwnd, -16, 0x80000000);
         var HWND_TOPMOST = new IntPtr(-1);
         MARGINS margins = new MARGINS() { cxLeftWidth = -1 };
+        DwmExtendFrameIntoClientArea(hwnd, ref margins);
+        SetWindowPos(hwnd, HWND_TOPMOST, 0, 0, 0, 0, SWP_NOMOVE | SWP_NOSIZE);
     }
 
     private struct MARGINS
