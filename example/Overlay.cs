@@ -26,7 +26,6 @@ public class Overlay
     public readonly NoteLaneContainerScript noteLaneContainer;
     public readonly GameObject tooltip;
 
-    private readonly GameObject canvas;
     private readonly RectTransform contentPanel;
     private readonly Dictionary<string, (InputField field, Action onEndEdit)> fields = new Dictionary<string, (InputField, Action)>();
     private readonly Dictionary<string, (GameObject control, Action onClick)> clicks = new Dictionary<string, (GameObject, Action)>();
@@ -58,7 +57,7 @@ public class Overlay
         laneBackground.GetComponent<SpriteRenderer>().pivot = new Vector2(0.5f, 1);
         noteLaneContainer = New("NoteLaneContainer", laneBackground, typeof(NoteLaneContainerScript)).GetComponent<NoteLaneContainerScript>();
 
-        canvas = New("Canvas", null, typeof(RectTransform));
+        var canvas = New("Canvas", null, typeof(RectTransform));
         contentPanel = New("ContentPanel", canvas, typeof(RectTransform), typeof(ContentPanelScript)).GetComponent<RectTransform>();
         contentPanel.anchoredPosition = new Vector2(0, FOOTER_HEIGHT + BUTTONS_HEIGHT);
         contentPanel.GetComponent<ContentPanelScript>().noteLaneContainerParent = laneBackground;

@@ -56,6 +56,11 @@ namespace UnityEngine
         {
             return Engine.ActiveObjects().SelectMany(g => g.components.OfType<T>()).FirstOrDefault();
         }
+    }
+
+    public class Component : Object
+    {
+        internal bool awoken, started;
 
         internal Component Copy()
         {
@@ -63,11 +68,6 @@ namespace UnityEngine
             copy.awoken = copy.started = false;
             return copy;
         }
-    }
-
-    public class Component : Object
-    {
-        internal bool awoken, started;
 
         public GameObject gameObject { get; internal set; }
 
@@ -187,6 +187,8 @@ namespace UnityEngine
                 Siblings.Add(this);
             }
         }
+
+        internal void Detach() => Siblings.Remove(this);
 
         private List<Transform> Siblings => parentTransform == null ? Engine.roots : parentTransform.children;
 
@@ -515,8 +517,7 @@ namespace UnityEngine
                 {
                     gameObject.transform.Walk().ToList().ForEach(t => t.gameObject.components.ForEach(c => c.destroyed = true));
                     gameObject.transform.Walk().ToList().ForEach(t => t.gameObject.destroyed = true);
-                    gameObject.transform.parent = null;
-                    roots.Remove(gameObject.transform);
+                    gameObject.transform.Detach();
                 }
                 else if (obj is Component component)
                 {
