@@ -27,6 +27,7 @@ public class Overlay
     public readonly GameObject tooltip;
 
     private readonly RectTransform contentPanel;
+    private readonly WindowSizeScript windowSize;
     private readonly Dictionary<string, (InputField field, Action onEndEdit)> fields = new Dictionary<string, (InputField, Action)>();
     private readonly Dictionary<string, (GameObject control, Action onClick)> clicks = new Dictionary<string, (GameObject, Action)>();
     private readonly Dictionary<string, (Slider slider, Action onChange)> slides = new Dictionary<string, (Slider, Action)>();
@@ -92,7 +93,7 @@ public class Overlay
             fields[name.ToLowerInvariant()] = (field, onEndEdit);
             return field;
         }
-        var windowSize = system.GetComponent<WindowSizeScript>();
+        windowSize = system.GetComponent<WindowSizeScript>();
         var greenWhite = system.GetComponent<GreenWhiteNumScript>();
         var minCharge = system.GetComponent<MinChargeTimeScript>();
         var width = Field("Width", "400", f => windowSize.widthInputField = f, windowSize.OnChange);
@@ -286,6 +287,12 @@ public class Overlay
                 }
                 slide.slider.value = float.Parse(args[1], CultureInfo.InvariantCulture);
                 slide.onChange();
+                break;
+            case "resize" when args.Length == 2:
+                // The user drags the window's border: the window takes the size, and the scene
+                // hands it to the size fields.
+                Screen.SetResolution(int.Parse(args[0]), int.Parse(args[1]), false);
+                windowSize.SetWindowSizeWithFixedHeightText(Screen.width, Screen.height);
                 break;
             case "mouse" when args.Length == 1 && args[0] == "out":
                 Input.mousePosition = new Vector3(-1, -1);

@@ -267,8 +267,7 @@ public class JobTests
     [Fact]
     public void SizeFieldsFollowAWindowSize()
     {
-        Start(false, "click settings");
-        UnityEngine.Object.FindObjectOfType<WindowSizeScript>().SetWindowSizeWithFixedHeightText(500, 700);
+        Start(false, "click settings", "resize 500 700");
 
         Assert.Equal(("500", "580"), (Field("Width"), Field("Height")));
     }
