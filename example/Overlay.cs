@@ -313,7 +313,7 @@ public class Overlay
         return null;
     }
 
-    public void Wait(float seconds)
+    private void Wait(float seconds)
     {
         for (var i = 0; i < (int)Math.Round(seconds / FRAME_SECONDS); i++)
         {

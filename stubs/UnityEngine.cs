@@ -469,9 +469,9 @@ namespace UnityEngine
         private static void Hover()
         {
             var camera = Camera.main;
-            var pointer = Input.mousePosition;
             var over = camera != null && EventSystems.EventSystem.IsPointerOverWindow();
-            var target = over ? ActiveObjects().LastOrDefault(g => g.GetComponent<Renderer>()?.Contains(camera.ScreenToWorldPoint(pointer)) == true) : null;
+            var point = over ? camera.ScreenToWorldPoint(Input.mousePosition) : Vector3.zero;
+            var target = over ? ActiveObjects().LastOrDefault(g => g.GetComponent<Renderer>()?.Contains(point) == true) : null;
             if (target == hovered)
             {
                 return;
