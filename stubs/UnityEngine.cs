@@ -416,12 +416,12 @@ namespace UnityEngine
             {
                 fixedTime += Time.fixedDeltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
-                Behaviours().Where(b => b.started).ToList().ForEach(b => Send(b, "FixedUpdate"));
+                SendStarted("FixedUpdate");
             }
             Time.deltaTime = seconds;
             Hover();
             Begin();
-            Behaviours().Where(b => b.started).ToList().ForEach(b => Send(b, "Update"));
+            SendStarted("Update");
             Canvas.ForceUpdateCanvases();
             Flush();
         }
@@ -443,6 +443,11 @@ namespace UnityEngine
         {
             return ActiveObjects().ToList().SelectMany(g => g.components.OfType<MonoBehaviour>().ToList())
                 .Where(b => b.gameObject.activeInHierarchy && !b.destroyed);
+        }
+
+        private static void SendStarted(string message)
+        {
+            Behaviours().Where(b => b.started).ToList().ForEach(b => Send(b, message));
         }
 
         /// <summary>
@@ -515,8 +520,11 @@ namespace UnityEngine
             {
                 if (obj is GameObject gameObject)
                 {
-                    gameObject.transform.Walk().ToList().ForEach(t => t.gameObject.components.ForEach(c => c.destroyed = true));
-                    gameObject.transform.Walk().ToList().ForEach(t => t.gameObject.destroyed = true);
+                    foreach (var t in gameObject.transform.Walk())
+                    {
+                        t.gameObject.destroyed = true;
+                        t.gameObject.components.ForEach(c => c.destroyed = true);
+                    }
                     gameObject.transform.Detach();
                 }
                 else if (obj is Component component)
