@@ -24,6 +24,7 @@ public class DirectInputControllerScript : MonoBehaviour
     /// </summary>
     private float STICK_WAIT_TIME_SECONDS = 0.1f;
     
+    private DirectInput directInput;
     private Keyboard keyboard;
     private Joystick joystick;
     
@@ -39,7 +40,7 @@ public class DirectInputControllerScript : MonoBehaviour
 
     private void Start()
     {
-        var directInput = new DirectInput();
+        directInput = new DirectInput();
         if (directInput == null)
         {
             throw new Exception("can't use DirectInput");
@@ -48,6 +49,19 @@ public class DirectInputControllerScript : MonoBehaviour
         // leaves keyboard assigned and joystick null, so button and axis checks return false.
         InitKeyboard(directInput);
         InitJoystick(directInput);
+    }
+
+    /// <summary>
+    /// Releases the devices and DirectInput, for example on a scene reload. The joystick is null
+    /// when no controller was found.
+    /// </summary>
+    private void OnDestroy()
+    {
+        joystick?.Unacquire();
+        joystick?.Dispose();
+        keyboard?.Unacquire();
+        keyboard?.Dispose();
+        directInput?.Dispose();
     }
     
     private void InitKeyboard(DirectInput directInput)

@@ -38,12 +38,12 @@ public class GreenWhiteNumScript : MonoBehaviour
     }
 
     /// <summary>
-    /// int.Parse throws on empty or non-numeric text. A value below 100 is raised and written back
-    /// to the field so the field shows what was applied.
+    /// Empty or non-numeric text counts as 0. A value below 100 is raised and written back to the
+    /// field so the field shows what was applied.
     /// </summary>
     public void OnChangeGreenNum()
     {
-        var greenNum = int.Parse(greenNumInput.text);
+        int.TryParse(greenNumInput.text, out var greenNum);
         if (greenNum < MIN_GREEN_NUM)
         {
             greenNum = MIN_GREEN_NUM;
@@ -53,12 +53,12 @@ public class GreenWhiteNumScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Clamps the value to 0–800 and writes any clamped value back. It then resizes at the width
-    /// WindowSizeScript holds now.
+    /// Empty or non-numeric text counts as 0. Clamps the value to 0–800 and writes any clamped
+    /// value back. It then resizes at the width WindowSizeScript holds now.
     /// </summary>
     public void OnChangeWhiteNum()
     {
-        var whiteNum = int.Parse(whiteNumInput.text);
+        int.TryParse(whiteNumInput.text, out var whiteNum);
         if (whiteNum < MIN_WHITE_NUM)
         {
             whiteNum = MIN_WHITE_NUM;

@@ -40,12 +40,12 @@ public class MinChargeTimeScript : MonoBehaviour
 
     
     /// <summary>
-    /// Negative values become 0, with no upper limit. int.Parse throws on empty or non-numeric
-    /// text. Unlike the other setting scripts, the field text is not corrected.
+    /// Negative values become 0, with no upper limit; empty or non-numeric text counts as 0.
+    /// Unlike the other setting scripts, the field text is not corrected.
     /// </summary>
     private int Calc(string numStr)
     {
-        var num = int.Parse(numStr);
+        int.TryParse(numStr, out var num);
         if (num < MIN_NUM)
         {
             return MIN_NUM;

@@ -346,7 +346,7 @@ public class NoteLaneContainerScript : MonoBehaviour
     /// <returns></returns>
     private Vector3 GetViewportLeftTop()
     {
-        return mainCamera.ScreenToWorldPoint(new Vector3(0, 1, 0));
+        return mainCamera.ViewportToWorldPoint(new Vector3(0, 1, 0));
     }
 
     /// <summary>
@@ -354,7 +354,7 @@ public class NoteLaneContainerScript : MonoBehaviour
     /// </summary>
     private Vector3 GetViewportRightBottom()
     {
-        return mainCamera.ScreenToWorldPoint(new Vector3(1, 0, 0));
+        return mainCamera.ViewportToWorldPoint(new Vector3(1, 0, 0));
     }
 
     void FixedUpdate()

@@ -47,12 +47,12 @@ public class WindowSizeScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Int32.Parse throws on empty or non-numeric text. For example, 250 becomes 300 and 1200
-    /// becomes 1000.
+    /// Empty or non-numeric text counts as 0, so it becomes 300. For example, 250 becomes 300 and
+    /// 1200 becomes 1000.
     /// </summary>
     private int Calc(string numStr)
     {
-        var num = Int32.Parse(numStr);
+        Int32.TryParse(numStr, out var num);
         if (num < MIN_NUM)
         {
             return MIN_NUM;

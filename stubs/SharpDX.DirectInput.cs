@@ -72,6 +72,10 @@ namespace SharpDX.DirectInput
             var plugged = type == DeviceType.Gamepad && DeviceFeed.gamepadPlugged;
             return plugged ? new[] { new DeviceInstance { InstanceGuid = DeviceFeed.gamepadGuid } } : new DeviceInstance[0];
         }
+
+        public void Dispose()
+        {
+        }
     }
 
     public class DeviceProperties
@@ -103,6 +107,14 @@ namespace SharpDX.DirectInput
         }
 
         public void Poll()
+        {
+        }
+
+        public void Unacquire()
+        {
+        }
+
+        public void Dispose()
         {
         }
     }

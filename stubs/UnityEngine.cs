@@ -263,6 +263,11 @@ namespace UnityEngine
             var c = transform.position;
             return new Vector3((p.x - Screen.width / 2f) / PixelsPerUnit + c.x, (p.y - Screen.height / 2f) / PixelsPerUnit + c.y, p.z + c.z);
         }
+
+        public Vector3 ViewportToWorldPoint(Vector3 p)
+        {
+            return ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z));
+        }
     }
 
     public class Renderer : Component
