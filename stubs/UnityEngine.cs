@@ -287,8 +287,8 @@ namespace UnityEngine
             {
                 var camera = Camera.main;
                 var (min, max) = Bounds();
-                var viewMin = camera.ScreenToWorldPoint(Vector3.zero);
-                var viewMax = camera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height));
+                var viewMin = camera.ViewportToWorldPoint(Vector3.zero);
+                var viewMax = camera.ViewportToWorldPoint(Vector3.one);
                 return min.x < viewMax.x && max.x > viewMin.x && min.y < viewMax.y && max.y > viewMin.y;
             }
         }
