@@ -30,8 +30,8 @@ public class ChargeNoteScript : NoteScript
         var screenPoint = screenPointTemp - new Vector3(0,120,0);
         outline.GetComponent<RectTransform>().anchoredPosition = screenPoint + new Vector3(0, noteHeight - OVERLAP_OFFSET, 0);
 
-        var zeroScreenPoint = mainCamera.ScreenToWorldPoint(new Vector3(0, 0, 0));
-        Vector2 scale = mainCamera.WorldToScreenPoint(this.gameObject.transform.lossyScale + zeroScreenPoint);
+        var worldZero = mainCamera.ScreenToWorldPoint(new Vector3(0, 0, 0));
+        Vector2 scale = mainCamera.WorldToScreenPoint(this.gameObject.transform.lossyScale + worldZero);
         outline.GetComponent<RectTransform>().sizeDelta = scale + new Vector2(0, -noteHeight + OVERLAP_OFFSET);
     }
     

@@ -80,9 +80,9 @@ public class GreenWhiteNumScript : MonoBehaviour
     private void SetWindowSizeByWhiteNum(int whiteNum, int width)
     {
         Canvas.ForceUpdateCanvases();
-        var changeVolume = (float)(1000 - whiteNum) / 1000;
-        var resizedWidth = (float)width / BASE_WIDTH;
-        var resizedHeight = (int)(BASE_HEIGHT * resizedWidth * changeVolume);
+        var heightRatio = (float)(1000 - whiteNum) / 1000;
+        var widthRatio = (float)width / BASE_WIDTH;
+        var resizedHeight = (int)(BASE_HEIGHT * widthRatio * heightRatio);
         windowSizeScript.SetLaneSize(width, resizedHeight);
     }
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class InputHistoryScript : MonoBehaviour
 {
-    private List<InputHistory> inputHisotry = new List<InputHistory>();
+    private List<InputHistory> inputHistory = new List<InputHistory>();
 
     // lane番号をkeyにした入力回数のMap
     private Dictionary<Lane, int> inputCounts = new Dictionary<Lane, int>();
@@ -29,7 +29,7 @@ public class InputHistoryScript : MonoBehaviour
                     inputCounts[lane]++;
                 }
             });
-        inputHisotry.Add(new InputHistory { time = time, lanes = inputKeys });
+        inputHistory.Add(new InputHistory { time = time, lanes = inputKeys });
     }
 
     // 今回の押された鍵盤以外は今押されているものではないので、記録から消す
@@ -75,17 +75,17 @@ public class InputHistoryScript : MonoBehaviour
     // 指定したレーンの入力を開始した時間を返す
     public float GetInputStartTime(float target, Lane lane)
     {
-        int currentIndex = inputHisotry.FindIndex(h => h.time == target);
+        int currentIndex = inputHistory.FindIndex(h => h.time == target);
         float t = float.PositiveInfinity;
         for (int i = currentIndex; i >= 0; i--)
         {
 
-            if (!inputHisotry[i].lanes.Contains(lane))
+            if (!inputHistory[i].lanes.Contains(lane))
             {
                 break;
             }
 
-            t = inputHisotry[i].time;
+            t = inputHistory[i].time;
         }
 
         return t;
@@ -94,16 +94,16 @@ public class InputHistoryScript : MonoBehaviour
     // 指定したレーンの入力を終了した時間を返す
     public float GetInputEndTime(float target, Lane lane)
     {
-        int currentIndex = inputHisotry.FindIndex(h => h.time == target);
+        int currentIndex = inputHistory.FindIndex(h => h.time == target);
         float t = 0;
-        for (int i = currentIndex; i < inputHisotry.Count(); i++)
+        for (int i = currentIndex; i < inputHistory.Count(); i++)
         {
 
-            if (!inputHisotry[i].lanes.Contains(lane))
+            if (!inputHistory[i].lanes.Contains(lane))
             {
                 break;
             }
-            t = inputHisotry[i].time;
+            t = inputHistory[i].time;
         }
 
         return t;
@@ -117,7 +117,7 @@ public class InputHistoryScript : MonoBehaviour
     /// <returns>開始時間と終了時間の間にある入力履歴</returns>
     public List<InputHistory> GetHistoryList(float start, float end)
     {
-        return inputHisotry.Where(history => history.time >= start && history.time <= end)
+        return inputHistory.Where(history => history.time >= start && history.time <= end)
             .ToList();
     }
 }

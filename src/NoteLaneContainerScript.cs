@@ -335,9 +335,9 @@ public class NoteLaneContainerScript : MonoBehaviour
     /// ワールド座標のxをスクリーン座標のxに変換する
     /// </summary>
     /// <returns></returns>
-    private Vector3 ToLanePosition(float localX)
+    private Vector3 ToLanePosition(float worldX)
     {
-        return new Vector3(mainCamera.WorldToScreenPoint(new Vector3(localX, 0)).x, 0, 0);
+        return new Vector3(mainCamera.WorldToScreenPoint(new Vector3(worldX, 0)).x, 0, 0);
     }
 
     /// <summary>
@@ -471,8 +471,8 @@ public class NoteLaneContainerScript : MonoBehaviour
     /// </summary>
     void ApplyInputtingNote(Lane lane, float time)
     {
-        InputtingNoteInfo infoer = inputHistoryScript.GetInputtingNoteInfo(lane);
-        float seconds = time - infoer.startSeconds;
+        InputtingNoteInfo inputtingNoteInfo = inputHistoryScript.GetInputtingNoteInfo(lane);
+        float seconds = time - inputtingNoteInfo.startSeconds;
 
         // 鍵盤の時で最小入力時間よりも小さい場合は
         // スクラッチの時で最小入力時間よりも小さい場合は
@@ -482,15 +482,15 @@ public class NoteLaneContainerScript : MonoBehaviour
             return;
         }
 
-        if (infoer.note == null)
+        if (inputtingNoteInfo.note == null)
         {
             return;
         }
 
         // 経過時間と高速度からChargeNoteのy方向の長さを計算
-        Vector3 scale = CalcChargeNoteScale(keyLane[lane].lane.transform.localScale, infoer.startSeconds, time);
+        Vector3 scale = CalcChargeNoteScale(keyLane[lane].lane.transform.localScale, inputtingNoteInfo.startSeconds, time);
 
-        infoer.note.transform.localScale = scale;
+        inputtingNoteInfo.note.transform.localScale = scale;
     }
 
     public void AddNote(Lane key, float time)
@@ -519,14 +519,14 @@ public class NoteLaneContainerScript : MonoBehaviour
         chargeNoteScript.mainCamera = mainCamera;
 
         // 今から押そうとしているnote情報を NoteInfo に保存
-        InputtingNoteInfo infoer = new InputtingNoteInfo
+        InputtingNoteInfo inputtingNoteInfo = new InputtingNoteInfo
         {
             startSeconds = time,
             note = chargeNote,
             initialScale = chargeNote.transform.localScale,
             initialPosition = chargeNote.transform.localPosition,
         };
-        inputHistoryScript.AddInputtingNoteInfo(key, infoer);
+        inputHistoryScript.AddInputtingNoteInfo(key, inputtingNoteInfo);
     }
 
     private GameObject AddNote(Lane key, GameObject prefab, GameObject lane, float time)

@@ -63,8 +63,8 @@ public class NoteScript : MonoBehaviour
     /// </summary>
     protected virtual void UpdateOutline()
     {
-        Vector3 mainCameraLeftTopVector = mainCamera.WorldToScreenPoint(gameObject.transform.position) - new Vector3(0, 120f, 0);
-        outline.GetComponent<RectTransform>().anchoredPosition = mainCameraLeftTopVector;
+        Vector3 screenPoint = mainCamera.WorldToScreenPoint(gameObject.transform.position) - new Vector3(0, 120f, 0);
+        outline.GetComponent<RectTransform>().anchoredPosition = screenPoint;
 
         Vector3 worldZero = mainCamera.ScreenToWorldPoint(new Vector3(0, 0, 0));
         Vector2 noteSize = mainCamera.WorldToScreenPoint(gameObject.transform.lossyScale + worldZero);
