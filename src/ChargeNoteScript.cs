@@ -26,8 +26,7 @@ public class ChargeNoteScript : NoteScript
     /// </summary>
     protected override void UpdateOutline()
     {
-        var screenPointTemp = mainCamera.WorldToScreenPoint(this.gameObject.transform.position);
-        var screenPoint = screenPointTemp - new Vector3(0,120,0);
+        var screenPoint = mainCamera.WorldToScreenPoint(this.gameObject.transform.position) - new Vector3(0,120,0);
         outline.GetComponent<RectTransform>().anchoredPosition = screenPoint + new Vector3(0, noteHeight - OVERLAP_OFFSET, 0);
 
         var worldZero = mainCamera.ScreenToWorldPoint(new Vector3(0, 0, 0));

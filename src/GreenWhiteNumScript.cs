@@ -80,7 +80,7 @@ public class GreenWhiteNumScript : MonoBehaviour
     private void SetWindowSizeByWhiteNum(int whiteNum, int width)
     {
         Canvas.ForceUpdateCanvases();
-        var heightRatio = (float)(1000 - whiteNum) / 1000;
+        var heightRatio = (1000 - whiteNum) / 1000f;
         var widthRatio = (float)width / BASE_WIDTH;
         var resizedHeight = (int)(BASE_HEIGHT * widthRatio * heightRatio);
         windowSizeScript.SetLaneSize(width, resizedHeight);

@@ -29,13 +29,13 @@ public class MinChargeTimeScript : MonoBehaviour
     public void OnKeyTimeChange()
     {
         var num = Calc(keyChargeTimeInput.text);
-        noteLaneContainerScript.SetMinKeyInputtingSeconds(num / (float)1000);
+        noteLaneContainerScript.SetMinKeyInputtingSeconds(num / 1000f);
     }
 
     public void OnScratchTimeChange()
     {
         var num = Calc(scratchChargeTimeInput.text);
-        noteLaneContainerScript.SetMinScratchInputtingSeconds(num / (float)1000);
+        noteLaneContainerScript.SetMinScratchInputtingSeconds(num / 1000f);
     }
 
     
